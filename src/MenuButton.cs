@@ -421,6 +421,14 @@ public class MenuButton : MonoBehaviour
 
   void doNextLevel()
   {
+    // The first time the player goes on from a win screen, the enjoy prompt comes in its place.
+    if (nextButton && PlayerPrefs.GetInt("shownRateScreen", 0) == 0)
+    {
+      PlayerPrefs.SetInt("shownRateScreen", 1);
+      Menu_Ingame.clearMe();
+      Menu_Ingame.showEnjoyScreen();
+      return;
+    }
     // Level 20 returns to level select instead of going to a next level.
     if (Menu_LevelSelect.currentLevelID != clickTimerDefault)
     {

@@ -118,13 +118,14 @@ public class Menu_LevelSelect : MonoBehaviour {
                 LoadLevel(levelToGo, true);
             }
         }
-        // The touch path has no MeshRenderer check and no "undo" case, so every hit is parsed as a
+        // The touch path has no MeshRenderer check, so every hit other than "undo" is parsed as a
         // level number.
         foreach (Touch thisTouch in Input.touches) {
             if (thisTouch.phase == TouchPhase.Began) {
                 Ray newRay = Camera.main.ScreenPointToRay(thisTouch.position);
                 RaycastHit hitInfo;
                 if (Physics.Raycast(newRay, out hitInfo) && hitInfo.collider != null) {
+                    if (hitInfo.collider.gameObject.name == "undo") { showIntro(); continue; }
                     if (loadingScreen != null) loadingScreen.SetActive(true);
                     int levelToGo = int.Parse(hitInfo.collider.gameObject.name);
                     LoadLevel(levelToGo, true);
@@ -295,13 +296,12 @@ public class Menu_LevelSelect : MonoBehaviour {
 		Persistent.self.radar_quad.SetActive(false);
 		Persistent.self.velo_quad.SetActive(false);
 		// Base badge is 2, plus one each for all loops and for arriving on time, giving a maximum
-		// of 4. A stored badge is never lowered, and the next level is unlocked with 1.
+		// of 4. A stored badge is never lowered, and a locked next level is unlocked with 1.
 		int badgeAmount = 2;
 		if (LoopScript.did_get_all_loops) badgeAmount++;
 		if (Motorcycle_Controller.timeLeft > 0f) badgeAmount++;
 		if (badgeAmount > PlayerPrefs.GetInt("badges_" + currentLevelID.ToString())) PlayerPrefs.SetInt("badges_" + currentLevelID.ToString(), badgeAmount);
-		// This also overwrites any higher badge already stored for the next level with 1.
-		PlayerPrefs.SetInt("badges_" + (currentLevelID+1).ToString(), 1);
+		if (PlayerPrefs.GetInt("badges_" + (currentLevelID+1).ToString()) == 0) PlayerPrefs.SetInt("badges_" + (currentLevelID+1).ToString(), 1);
     }
 
     public static void pauseGame() {

@@ -182,9 +182,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	// Update is called once per frame
 	void Update() {
 		if(projector){
-			// The second argument is the rotation quaternion's y component, not an angle in
-			// degrees.
-			projector.transform.eulerAngles = new Vector3(90,body.transform.rotation.y,0);
+			projector.transform.eulerAngles = new Vector3(90,body.transform.eulerAngles.y,0);
 		}
 		
 		// Debug key: switches the engine between 1 and 5, far above the 0.85 throttle target, so
@@ -348,9 +346,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 			if (goodToGo) {
 				
 				if (timeAllowed > 0) {
-					// Fixed decrement per physics step; it matches real seconds only when the
-					// fixed timestep is 0.025 s.
-					timeLeft -= 0.025f;
+					timeLeft -= Time.fixedDeltaTime;
 					if (timeLeft < 0) {
 						timeLeft = 0;
 					}
