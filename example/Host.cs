@@ -70,7 +70,8 @@ public static class Host
 		frames(1);
 	}
 
-	/// <summary>A finger put on the object, moved by dx, dy and held for n frames, then lifted.</summary>
+	/// <summary>A finger (the mouse off mobile) put on the object, moved by dx, dy and held for n
+	/// frames, then lifted.</summary>
 	static void touch(string name, int dx, int dy, int n)
 	{
 		Vector2 at = where(name);
@@ -79,12 +80,17 @@ public static class Host
 		for (int i = 0; i < n; i++) setTouch(to, TouchPhase.Moved);
 		setTouch(to, TouchPhase.Ended);
 		Input.touches = new Touch[0];
+		Input.mouseHeld[0] = false;
 		frames(1);
 	}
 
 	static void setTouch(Vector2 at, TouchPhase phase)
 	{
-		Input.touches = new Touch[] { new Touch { fingerId = 1, position = at, phase = phase } };
+		if (Persistent.isMobile()) Input.touches = new Touch[] { new Touch { fingerId = 1, position = at, phase = phase } };
+		else {
+			Input.mousePosition = at;
+			Input.mouseHeld[0] = phase != TouchPhase.Ended;
+		}
 		frames(1);
 	}
 

@@ -276,8 +276,8 @@ public static class Scenes
 		beacon.gameObject.tag = "IgnorePlane";
 		obj("coin", root, 0, 2, 60).AddComponent<Coin>();
 		obj("fire", root, -20, 0, 200).AddComponent<Fire>();
-		box("noFlyZone", root, new Vector3(60, 10, 150), new Vector3(60, 40, 100), true, "OOBTrigger");
-		box("obstacle", root, new Vector3(-40, 5, 100), new Vector3(10, 10, 10), true);
+		box("noFlyZone", root, new Vector3(115, 30, 120), new Vector3(170, 80, 200), true, "OOBTrigger");
+		box("obstacle", root, new Vector3(-40, 20, 70), new Vector3(20, 60, 100), true);
 		return root;
 	}
 

@@ -26,6 +26,21 @@ public abstract class Play
 
 	protected static string screen() { return Host.Screen(); }
 
+	/// <summary>The screens seen while n chunks of 50 frames pass.</summary>
+	protected static string watch(int n)
+	{
+		string seen = string.Empty;
+		for (int i = 0; i < n; i++) {
+			run("frames 50");
+			seen += screen();
+		}
+		return seen;
+	}
+
+	protected static string log() { return string.Join("\n", Engine.log); }
+
+	protected static GameObject named(string name) { return Engine.objects.Find(o => o.name == name); }
+
 	protected static string tempPrefs()
 	{
 		string path = Path.GetTempFileName();
@@ -33,10 +48,32 @@ public abstract class Play
 		return path;
 	}
 
-	/// <summary>From the start to flying the given level with digital controls.</summary>
-	protected static void toLevel(int level)
+	/// <summary>From the start to the level select, with digital or analogue controls.</summary>
+	protected static void toSelect(string controls = "digital")
 	{
 		start();
-		run("click digital", "frames 25", "click " + level, "frames 25", "click go", "frames 60");
+		run("click " + controls, "frames 25");
+	}
+
+	/// <summary>From the start to flying the given level.</summary>
+	protected static void toLevel(int level, string controls = "digital")
+	{
+		toSelect(controls);
+		run("click " + level, "frames 25", "click go", "frames 60");
+	}
+
+	/// <summary>Throttle down the runway, then pull back to climb over the water and through the
+	/// first ring's height.</summary>
+	protected static void takeOff()
+	{
+		run("hold Space", "frames 600", "hold DownArrow", "frames 300", "release DownArrow");
+	}
+
+	/// <summary>Level 1's whole flight: both rings, then a glide down to stop in the landing
+	/// ring.</summary>
+	protected static void flyLevel()
+	{
+		takeOff();
+		run("frames 400", "release Space", "frames 1500");
 	}
 }
