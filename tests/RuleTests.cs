@@ -153,7 +153,7 @@ public class RuleTests : Play
 	public void EveryFifthRestartShowsAnAd()
 	{
 		toLevel(1);
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= 6; i++) {
 			run("frames 45", "click restartIngame");
 			Assert.Equal(i < 5 ? 1 : 2, Engine.log.FindAll(l => l == "AdMob: interstitial shown").Count);
 		}
