@@ -9,7 +9,7 @@ public class MeshVelo : MonoBehaviour {
 	/// <summary>
 	/// Degrees the gauge turns for each unit of forward speed.
 	/// </summary>
-	public static float degreesPerSpeed = 30f;
+	const float degreesPerSpeed = 30f;
 
 	void Awake () {
 		self = this;

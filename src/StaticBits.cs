@@ -13,7 +13,6 @@ public class StaticBits {
 	public static void RateMe () {
 		PlayerPrefs.SetInt("shownRateScreen", 1);
 		PlayerPrefs.Save();
-		GoogleAnalytics.recordEvent("Rate Me");
 		Application.OpenURL(rateURL);
 	}
 }

@@ -90,8 +90,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public bool isPlaying = true;
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 
 	public class ParticleEmitter : Component
