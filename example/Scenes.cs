@@ -7,7 +7,6 @@ using UnityEngine;
 public static class Scenes
 {
 	static int cell;
-	static Camera mainCamera;
 
 	public static void Register()
 	{
@@ -66,8 +65,8 @@ public static class Scenes
 		return b;
 	}
 
-	/// <summary>Gives every Material or AudioClip field of a component a blank one named after
-	/// the field's last word.</summary>
+	/// <summary>Gives every Material field of a component a blank one named after the field's
+	/// last word, and every AudioClip field one named after the field less its "clip_".</summary>
 	static T assets<T>(T target)
 	{
 		foreach (FieldInfo f in typeof(T).GetFields()) {
@@ -100,7 +99,7 @@ public static class Scenes
 		cell = 0;
 		GameObject cam = obj("Main Camera", null, 0, 100, -1000);
 		cam.tag = "MainCamera";
-		mainCamera = cam.AddComponent<Camera>();
+		Camera mainCamera = cam.AddComponent<Camera>();
 		cam.AddComponent<CameraFollow2D>();
 
 		GameObject p = obj("Persistent");

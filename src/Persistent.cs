@@ -36,7 +36,6 @@ public class Persistent : MonoBehaviour {
 
 	void Awake () {
 		self = this;
-		DontDestroyOnLoad(gameObject);
 	}
 
 	void Start () {

@@ -43,14 +43,13 @@ namespace UnityEngine
 	/// <summary>Placed in screen space: position x and y are fractions of the screen.</summary>
 	public class GUIElement : Behaviour
 	{
-		public virtual Rect GetScreenRect() { return new Rect(transform.position.x * Screen.width, transform.position.y * Screen.height, 0, 0); }
 	}
 
 	public class GUITexture : GUIElement
 	{
 		public Rect pixelInset;
 
-		public override Rect GetScreenRect()
+		public Rect GetScreenRect()
 		{
 			return new Rect(transform.position.x * Screen.width + pixelInset.x, transform.position.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);
 		}
@@ -63,7 +62,7 @@ namespace UnityEngine
 		public string text = string.Empty;
 
 		/// <summary>10 pixels a character of the longest line, 20 a line.</summary>
-		public override Rect GetScreenRect()
+		public Rect GetScreenRect()
 		{
 			string[] lines = text.Split('\n');
 			int longest = 0;

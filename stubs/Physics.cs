@@ -73,25 +73,12 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		static HashSet<long> ignored = new HashSet<long>();
-		static HashSet<long> touching = new HashSet<long>();
-		static Dictionary<long, Collider[]> pairs = new Dictionary<long, Collider[]>();
-		static Dictionary<Collider, int> ids = new Dictionary<Collider, int>();
+		static HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		static int id(Collider c)
-		{
-			int i;
-			if (!ids.TryGetValue(c, out i)) { i = ids.Count; ids[c] = i; }
-			return i;
-		}
+		public static void IgnoreCollision(Collider a, Collider b) { ignoredPairs.Add((a, b)); }
 
-		static long key(Collider a, Collider b)
-		{
-			long x = id(a), y = id(b);
-			return x < y ? (x << 32) | y : (y << 32) | x;
-		}
-
-		public static void IgnoreCollision(Collider a, Collider b) { ignored.Add(key(a, b)); }
+		static bool ignored(Collider a, Collider b) { return ignoredPairs.Contains((a, b)) || ignoredPairs.Contains((b, a)); }
 
 		static List<Collider> colliders()
 		{
@@ -132,7 +119,7 @@ namespace UnityEngine
 				if (own.isTrigger || own.attachedRigidbody != rb) continue;
 				Bounds b = own.bounds;
 				foreach (Collider other in all) {
-					if (other.isTrigger || other.attachedRigidbody != null || ignored.Contains(key(own, other))) continue;
+					if (other.isTrigger || other.attachedRigidbody != null || ignored(own, other)) continue;
 					Bounds o = other.bounds;
 					if (b.Intersects(o)) lift = Mathf.Max(lift, o.max.y - b.min.y);
 				}
@@ -144,24 +131,20 @@ namespace UnityEngine
 
 		static void triggers(List<Collider> all)
 		{
-			HashSet<long> now = new HashSet<long>();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++) {
 				for (int j = i + 1; j < all.Count; j++) {
 					Collider a = all[i], b = all[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if ((ra == null && rb == null) || ra == rb) continue;
-					long k = key(a, b);
-					if (ignored.Contains(k) || !a.bounds.Intersects(b.bounds)) continue;
-					now.Add(k);
-					pairs[k] = new Collider[] { a, b };
-					send(a, b, touching.Contains(k) ? "OnTriggerStay" : "OnTriggerEnter");
+					if (ignored(a, b) || !a.bounds.Intersects(b.bounds)) continue;
+					now.Add((a, b));
+					send(a, b, touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
 				}
 			}
-			foreach (long k in touching) {
-				if (now.Contains(k)) continue;
-				Collider[] p = pairs[k];
-				if (p[0].live && p[1].live) send(p[0], p[1], "OnTriggerExit");
+			foreach ((Collider a, Collider b) in touching) {
+				if (!now.Contains((a, b)) && a.live && b.live) send(a, b, "OnTriggerExit");
 			}
 			touching = now;
 		}
