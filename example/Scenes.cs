@@ -246,6 +246,7 @@ public static class Scenes
 		BatteryIndicator gear = c.gearSwitch.AddComponent<BatteryIndicator>();
 		gear.indicator_on = tex("gearForward", c.gearSwitch, false).gameObject;
 		gear.indicator_off = tex("gearReverse", c.gearSwitch, false).gameObject;
+		gear.indicator_off.GetComponent<GUITexture>().pixelInset = gear.indicator_on.GetComponent<GUITexture>().pixelInset;
 		gear.textBit1 = text("gearText", c.gearSwitch);
 		gear.textBit2 = text("gearTextShadow", c.gearSwitch);
 		gear.arrow_left = tex("arrowThrottle", c.gearSwitch, false).gameObject;

@@ -128,7 +128,9 @@ public class JobTests : Play
 		run("frames 30", "click gearForward");
 		Assert.False(BatteryIndicator.goingForward);
 		Assert.Contains("gearReverse", screen());
-		run("click gearReverse", "frames 40");
+		run("frames 40", "click gearReverse");
+		Assert.True(BatteryIndicator.goingForward);
+		Assert.Contains("gearForward", screen());
 		takeOff();
 		run("click gearForward");
 		Assert.Contains("gearText: Must be on the ground /  to change the gear!", screen());
