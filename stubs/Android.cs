@@ -52,8 +52,7 @@ namespace UnityEngine
 	/// <summary>Calls its subclass's method of the Java interface by name.</summary>
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterface;
-		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+		public AndroidJavaProxy(string javaInterface) { }
 
 		internal void invoke(string method, params object[] callArgs)
 		{

@@ -20,11 +20,20 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Half the view's width and height at a distance of 1.</summary>
+		Vector2 halfView
+		{
+			get
+			{
+				float h = Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
+				return new Vector2(h * Screen.width / Screen.height, h);
+			}
+		}
+
 		Vector3 viewDirection(float sx, float sy)
 		{
-			float h = Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float aspect = (float)Screen.width / Screen.height;
-			return new Vector3((2 * sx / Screen.width - 1) * h * aspect, (2 * sy / Screen.height - 1) * h, 1);
+			Vector2 v = halfView;
+			return new Vector3((2 * sx / Screen.width - 1) * v.x, (2 * sy / Screen.height - 1) * v.y, 1);
 		}
 
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.rotation * viewDirection(p.x, p.y)); }
@@ -34,9 +43,8 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-			float h = Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			float aspect = (float)Screen.width / Screen.height;
-			return new Vector3((l.x / l.z / (h * aspect) + 1) * 0.5f * Screen.width, (l.y / l.z / h + 1) * 0.5f * Screen.height, l.z);
+			Vector2 v = halfView;
+			return new Vector3((l.x / l.z / v.x + 1) * 0.5f * Screen.width, (l.y / l.z / v.y + 1) * 0.5f * Screen.height, l.z);
 		}
 	}
 
@@ -109,9 +117,8 @@ namespace UnityEngine
 		public AudioClip lastPlayed;
 		public float pitch = 1;
 		public float volume = 1;
-		public bool isPlaying;
 
-		public void Play() { isPlaying = true; lastPlayed = clip; }
+		public void Play() { lastPlayed = clip; }
 		public void PlayOneShot(AudioClip c) { lastPlayed = c; }
 	}
 }

@@ -51,16 +51,12 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public RigidbodyConstraints constraints;
 		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1;
 		internal Vector3 acceleration;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			acceleration += mode == ForceMode.Force ? force / mass : force;
-		}
+		/// <summary>The mass is 1, so both modes add the same.</summary>
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { acceleration += force; }
 	}
 
 	public struct RaycastHit
@@ -102,7 +98,7 @@ namespace UnityEngine
 				Vector3 a = rb.acceleration;
 				rb.acceleration = Vector3.zero;
 				if (rb.isKinematic || rb.constraints == RigidbodyConstraints.FreezeAll) continue;
-				if (rb.useGravity) a.y -= 9.81f;
+				a.y -= 9.81f;
 				rb.velocity += a * dt;
 				rb.transform.position += rb.velocity * dt;
 				float angle = rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg;
