@@ -80,7 +80,6 @@ public static class Host
 		for (int i = 0; i < n; i++) setTouch(to, TouchPhase.Moved);
 		setTouch(to, TouchPhase.Ended);
 		Input.touches = new Touch[0];
-		Input.mouseHeld[0] = false;
 		frames(1);
 	}
 

@@ -25,7 +25,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				float h = Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
+				float h = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 				return new Vector2(h * Screen.width / Screen.height, h);
 			}
 		}

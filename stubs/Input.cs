@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Return, Escape, Space, A, D, R, S, T, W, Y, UpArrow, DownArrow, RightArrow, LeftArrow, F6, LeftAlt }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Return, Escape, Space, A, D, R, S, T, W, Y, UpArrow, DownArrow, RightArrow, LeftArrow, F6, LeftAlt }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{
