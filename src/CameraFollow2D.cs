@@ -62,8 +62,9 @@ public class CameraFollow2D : MonoBehaviour {
 			if (isTracking() && !BodyTrigger.finish && !Motorcycle_Controller.crash){
 				if (Persistent.testing){
 					checkOrbit ();
+				} else {
+					orbitOffset = 0;
 				}
-				orbitOffset = 0;
 				doTracking ();
 			}
 		}

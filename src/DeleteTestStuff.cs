@@ -23,8 +23,8 @@ public class DeleteTestStuff : MonoBehaviour
       didSet = true;
       Menu_LevelSelect.RegisterLevelDidLoad();
 
-      if( (Menu_LevelSelect.currentLevelID > -1) &&
-          (Menu_LevelSelect.currentLevelID < Motorcycle_Controller.timeArray.Length) )
+      if( (Menu_LevelSelect.currentLevelID > 0) &&
+          (Menu_LevelSelect.currentLevelID <= Motorcycle_Controller.timeArray.Length) )
       {
         Motorcycle_Controller.timeAllowed = Motorcycle_Controller.timeArray[
                                               Menu_LevelSelect.currentLevelID - 1];
