@@ -10,7 +10,7 @@ public class JobTests : Play
 		string prefs = PlayerPrefs.path = tempPrefs();
 		start();
 		Assert.Equal(1, PlayerPrefs.GetInt("numLoads"));
-		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(1, Engine.loadedLevel);
 		Assert.Contains("digital analogue", screen());
 		run("quit");
 
