@@ -94,7 +94,7 @@ public class BriefReader : MonoBehaviour {
 		string[] words = text.Split(' ');
 		string final = string.Empty;
 		float MAX_WIDTH = Screen.width*0.8f;
-		int num = 0;
+		int lineBreaks = 0;
 		
 		for (int i=0; i<words.Length; i++) {
 			string word = words[i].Trim();
@@ -114,7 +114,7 @@ public class BriefReader : MonoBehaviour {
 				//Spilt the string at this point and insert a \n
 				final = final.Substring(0, (final.Length -word.Length));
 				final += '\n' + word;
-				num++;
+				lineBreaks++;
 				block.text = final;
 			}
 		}

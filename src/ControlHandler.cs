@@ -228,12 +228,12 @@ public class ControlHandler : MonoBehaviour
   public static float getThrottleAmount()
   {
     // Encapsulate this ugliness!!
-    float getPos = Lever.otherStaticPosition.y;
-    getPos += 1f;
-    getPos *= 0.5f;
-    getPos = Mathf.Abs(getPos);
+    float amount = Lever.otherStaticPosition.y;
+    amount += 1f;
+    amount *= 0.5f;
+    amount = Mathf.Abs(amount);
 
-    return getPos;
+    return amount;
   }
 
 

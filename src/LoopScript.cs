@@ -203,23 +203,23 @@ public class LoopScript : MonoBehaviour
     if (isLanding)
     {
       // Getting the last loop!
-      bool do_this = false;
+      bool slow_enough = false;
 
-      float shit = Motorcycle_Controller.forwardSpeed;
+      float speed = Motorcycle_Controller.forwardSpeed;
 
       // Has to go through if it comes from either direction
       // So only send level compelte if it's going through at a slow speed
 
-      if (Mathf.Abs(shit) < 0.1)
+      if (Mathf.Abs(speed) < 0.1)
       {
-        do_this = true;
+        slow_enough = true;
       }
       else
       {
-        do_this = false;
+        slow_enough = false;
       }
 
-      if (do_this)
+      if (slow_enough)
       {
         // Set to true only if every earlier ring was passed, so that this ring is current at
         // touchdown.

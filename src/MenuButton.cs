@@ -115,35 +115,34 @@ public class MenuButton : MonoBehaviour
 
       if ( (Application.platform == RuntimePlatform.Android) || (Application.platform == RuntimePlatform.IPhonePlayer) )
       {
-        // Despite its name, this turns false when a touch is on the button.
-        bool anyFingersOn = true;
+        bool noFingersOn = true;
         
-        int numF = Input.touches.Length;
+        int numTouches = Input.touches.Length;
         foreach (Touch t in Input.touches)
         {
-          if (this.GetComponent<GUITexture>().HitTest(t.position)) anyFingersOn = false;
+          if (this.GetComponent<GUITexture>().HitTest(t.position)) noFingersOn = false;
         }
         
-        if (anyFingersOn == false)
+        if (noFingersOn == false)
         {
           wasDownInside = true;
         }
 
         // A touch click fires when a finger was on the button and the touch count then falls,
         // meaning a finger was lifted.
-        if (wasDownInside && (lastNumTouches > numF))
+        if (wasDownInside && (lastNumTouches > numTouches))
         {
           wasDownInside = false;
-          lastNumTouches = numF;
+          lastNumTouches = numTouches;
           return true;
         }
 
-        if (anyFingersOn == true)
+        if (noFingersOn == true)
         {
           wasDownInside = false;
         }
 
-        lastNumTouches = numF;
+        lastNumTouches = numTouches;
       }
       else
       {
@@ -430,7 +429,7 @@ public class MenuButton : MonoBehaviour
       return;
     }
     // Level 20 returns to level select instead of going to a next level.
-    if (Menu_LevelSelect.currentLevelID != clickTimerDefault)
+    if (Menu_LevelSelect.currentLevelID != 20)
     {
       Menu_LevelSelect.nextLevel();
     }

@@ -157,8 +157,8 @@ public class Menu_Ingame : MonoBehaviour {
 		string reason = "Crashed!";
 		if (Persistent.crash_reason == Persistent.CRASH_REASON_ROUGH_LANDING) reason = "Crash Landing!";
 		if (Persistent.crash_reason == Persistent.CRASH_REASON_TOOCLOSE) reason = "Blew yourself up!";
-		if (Persistent.crash_reason == Persistent.CRAASH_REASON_OUT_OF_MISSILES) reason = "Out of missiles!";
-		if (Persistent.crash_reason == Persistent.CRAASH_REASON_OOB) reason = "Shot down!";
+		if (Persistent.crash_reason == Persistent.CRASH_REASON_OUT_OF_MISSILES) reason = "Out of missiles!";
+		if (Persistent.crash_reason == Persistent.CRASH_REASON_OOB) reason = "Shot down!";
 		self.restartText1.text = reason;
 		self.restartText2.text = reason;
 		ControlHandler.hideBottomControls();

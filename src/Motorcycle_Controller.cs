@@ -231,12 +231,12 @@ public class Motorcycle_Controller : MonoBehaviour {
 				}
 
 				if(had_a_small_period_where_nothing_was_getting_touched){
-					bool anyTouchShit = false;
+					bool throttlePressed = false;
 					if(ControlHandler.throttleDown){
-						anyTouchShit = true;
+						throttlePressed = true;
 					}
 					
-					if(anyTouchShit){
+					if(throttlePressed){
 						Menu_LevelSelect.restartLevel();
 					}
 					
@@ -363,19 +363,14 @@ public class Motorcycle_Controller : MonoBehaviour {
 					
 					noFlyTimer--;
 					if (noFlyTimer == -1) {
-						Persistent.crash_reason = Persistent.CRAASH_REASON_OOB;
+						Persistent.crash_reason = Persistent.CRASH_REASON_OOB;
 						BodyTrigger.currentTrigger.doCrash();
 					}
 				}
 			
 				missileTimer++;
 				
-				string display_string = string.Empty;
-				
-				var highestId = LoopScript.highestId;
-				var currentId = LoopScript.currentId;
-
-				display_string = "[Points:" + currentId + "/" + highestId + "]";
+				string display_string = "[Points:" + LoopScript.currentId + "/" + LoopScript.highestId + "]";
 		
 				if (timeAllowed > 0) {
 					display_string = display_string + " [Time: " + formatTime(timeLeft) + "s]";
@@ -579,7 +574,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 		aileronRtarg = 0;
 		rudderTarg = 0;
 		elevatorsTarg = 0;
-		float aleronAmount = 40;
+		float aileronAmount = 40;
 		float rudderAmount = 20;
 		
 		// The engine eases toward its target each step. Because the target is set further down, it
@@ -623,8 +618,8 @@ public class Motorcycle_Controller : MonoBehaviour {
 				}
 			}
 		
-			Vector3 forwardForce = body.transform.forward * Time.fixedDeltaTime * this.forwardForce * enginePercent * 1;
-			body.AddForce(forwardForce);
+			Vector3 thrust = body.transform.forward * Time.fixedDeltaTime * forwardForce * enginePercent;
+			body.AddForce(thrust);
 		}
 
 		if (ControlHandler.leftDown == true) {
@@ -683,14 +678,14 @@ public class Motorcycle_Controller : MonoBehaviour {
 			}
 			
 			if (ControlHandler.leftDown == true) {
-				aileronLtarg = -aleronAmount;
+				aileronLtarg = -aileronAmount;
 				aileronRtarg = -rudderAmount;
 			} else if (ControlHandler.rightDown == true) {
 				aileronLtarg = -rudderAmount;
-				aileronRtarg = -aleronAmount;
+				aileronRtarg = -aileronAmount;
 			} else {
-				aileronLtarg = -aleronAmount;
-				aileronRtarg = -aleronAmount;
+				aileronLtarg = -aileronAmount;
+				aileronRtarg = -aileronAmount;
 			}
 			elevatorsTarg = -rudderAmount;
 		}
@@ -700,14 +695,14 @@ public class Motorcycle_Controller : MonoBehaviour {
 			}
 			
 			if (ControlHandler.leftDown == true) {
-				aileronLtarg = aleronAmount;
+				aileronLtarg = aileronAmount;
 				aileronRtarg = rudderAmount;
 			} else if (ControlHandler.rightDown == true) {
 				aileronLtarg = rudderAmount;
-				aileronRtarg = aleronAmount;
+				aileronRtarg = aileronAmount;
 			} else {
-				aileronLtarg = aleronAmount;
-				aileronRtarg = aleronAmount;
+				aileronLtarg = aileronAmount;
+				aileronRtarg = aileronAmount;
 			}
 			elevatorsTarg = rudderAmount;
 		}
@@ -775,17 +770,17 @@ public class Motorcycle_Controller : MonoBehaviour {
 		
 		float liftPercent = lift_speed / maxSpeed;
 		
-		float foo = liftPercent * 9.8f * enginePercent * 2f;
-		if(foo > 9.8f){
-			foo = 9.8f;
+		float lift = liftPercent * 9.8f * enginePercent * 2f;
+		if(lift > 9.8f){
+			lift = 9.8f;
 		}
 		
 		// The same upward acceleration goes to the body and both front wheels so the rig rises
 		// evenly.
 		if(BodyTrigger.finish == false || onGround == false){
-			body.AddForce(Vector3.up * foo, ForceMode.Acceleration);
-			wheel_front_left.AddForce(Vector3.up * foo, ForceMode.Acceleration);
-			wheel_front_right.AddForce(Vector3.up * foo, ForceMode.Acceleration);
+			body.AddForce(Vector3.up * lift, ForceMode.Acceleration);
+			wheel_front_left.AddForce(Vector3.up * lift, ForceMode.Acceleration);
+			wheel_front_right.AddForce(Vector3.up * lift, ForceMode.Acceleration);
 		}
 		
 
@@ -855,56 +850,56 @@ public class Motorcycle_Controller : MonoBehaviour {
 			foldingOut = true;
 			foldingIn = false;
 		}
-		float amount1 = 80;
-		float amount2 = 20;
+		float foldHiddenAngle = 80;
+		float foldShrinkAngle = 20;
 		
-		foreach (GameObject tea in flap_left) {
-			tea.transform.localEulerAngles = new Vector3(0, 0, -flap_actual);
+		foreach (GameObject part in flap_left) {
+			part.transform.localEulerAngles = new Vector3(0, 0, -flap_actual);
 		}
 
-		foreach (GameObject tea in flap_right) {
-			tea.transform.localEulerAngles = new Vector3(0, 0, flap_actual);
+		foreach (GameObject part in flap_right) {
+			part.transform.localEulerAngles = new Vector3(0, 0, flap_actual);
 		}
-		foreach (GameObject tea in fold_left) {
-			tea.transform.localEulerAngles = new Vector3(0, 0, fold_actual);
+		foreach (GameObject part in fold_left) {
+			part.transform.localEulerAngles = new Vector3(0, 0, fold_actual);
 			// Gear parts keep full size until 20 degrees folded, then shrink linearly to nothing
 			// at 80. For example, 50 degrees gives a scale of 0.375.
-			if(fold_actual < amount2){
-				tea.transform.localScale = new Vector3(1,1,1);
+			if(fold_actual < foldShrinkAngle){
+				part.transform.localScale = new Vector3(1,1,1);
 			}else{
-				float shrink = (amount1-fold_actual) / amount1;
+				float shrink = (foldHiddenAngle-fold_actual) / foldHiddenAngle;
 				if(shrink <= 0){
-					tea.transform.localScale = new Vector3(0,0,0);
+					part.transform.localScale = new Vector3(0,0,0);
 				}else{
-					tea.transform.localScale = new Vector3(shrink,shrink,shrink);
+					part.transform.localScale = new Vector3(shrink,shrink,shrink);
 				}
 			}
 		}
 		
-		foreach (GameObject tea in fold_right) {
-			tea.transform.localEulerAngles = new Vector3(0, 0, -fold_actual);
-			if(fold_actual < amount2){
-				tea.transform.localScale = new Vector3(1,1,1);
+		foreach (GameObject part in fold_right) {
+			part.transform.localEulerAngles = new Vector3(0, 0, -fold_actual);
+			if(fold_actual < foldShrinkAngle){
+				part.transform.localScale = new Vector3(1,1,1);
 			}else{
-				float shrink = (amount1-fold_actual) / amount1;
+				float shrink = (foldHiddenAngle-fold_actual) / foldHiddenAngle;
 				if(shrink <= 0){
-					tea.transform.localScale = new Vector3(0,0,0);
+					part.transform.localScale = new Vector3(0,0,0);
 				}else{
-					tea.transform.localScale = new Vector3(shrink,shrink,shrink);
+					part.transform.localScale = new Vector3(shrink,shrink,shrink);
 				}
 			}
 		}
 		
-		foreach (GameObject tea in fold_mid) {
-			tea.transform.localEulerAngles = new Vector3(fold_actual, 0, 0);
-			if(fold_actual < amount2){
-				tea.transform.localScale = new Vector3(1,1,1);
+		foreach (GameObject part in fold_mid) {
+			part.transform.localEulerAngles = new Vector3(fold_actual, 0, 0);
+			if(fold_actual < foldShrinkAngle){
+				part.transform.localScale = new Vector3(1,1,1);
 			}else{
-				float shrink = (amount1-fold_actual) / amount1;
+				float shrink = (foldHiddenAngle-fold_actual) / foldHiddenAngle;
 				if(shrink <= 0){
-					tea.transform.localScale = new Vector3(0,0,0);
+					part.transform.localScale = new Vector3(0,0,0);
 				}else{
-					tea.transform.localScale = new Vector3(shrink,shrink,shrink);
+					part.transform.localScale = new Vector3(shrink,shrink,shrink);
 				}
 			}
 		}
@@ -945,18 +940,17 @@ public class Motorcycle_Controller : MonoBehaviour {
 	/// Maps any angle into (-180, 180]; for example 350 becomes -10. The loops handle values
 	/// outside 0 to 360.
 	/// </summary>
-	float fixDegrees(float iVal) {
-		float foo = iVal;
-		while (foo < 0) {
-			foo += 360;
+	float fixDegrees(float angle) {
+		while (angle < 0) {
+			angle += 360;
 		}
-		while (foo > 360) {
-			foo -= 360;
+		while (angle > 360) {
+			angle -= 360;
 		}
-		if (foo > 180) {
-			foo -= 360;
+		if (angle > 180) {
+			angle -= 360;
 		}
-		return foo;
+		return angle;
 	}
 	public bool validPitch() {
 		return true;

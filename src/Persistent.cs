@@ -14,8 +14,8 @@ public class Persistent : MonoBehaviour {
 	public const int CRASH_REASON_TOOCLOSE = 0;
 	public const int CRASH_REASON_CRASH = 1;
 	public const int CRASH_REASON_ROUGH_LANDING = 2;
-	public const int CRAASH_REASON_OUT_OF_MISSILES = 3;
-	public const int CRAASH_REASON_OOB = 4;
+	public const int CRASH_REASON_OUT_OF_MISSILES = 3;
+	public const int CRASH_REASON_OOB = 4;
 	public static int crash_reason = CRASH_REASON_TOOCLOSE;
 
 	/// <summary>
