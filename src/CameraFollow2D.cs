@@ -102,7 +102,7 @@ public class CameraFollow2D : MonoBehaviour {
 			}
 			
 			transform.position = new Vector3(followX,followY,followZ);
-			transform.transform.LookAt(camLookTarget);
+			transform.LookAt(camLookTarget);
         }
     }
     
@@ -188,9 +188,7 @@ public class CameraFollow2D : MonoBehaviour {
 			// Orbit angle follows the target's heading plus the drag offset, e.g. heading 0 and
 			// offset 0 give -90°, putting the camera at z = -chaseDistance.
 			float h = -camPosTarget.transform.eulerAngles.y-90+orbitOffset;
-			float degToRad = 0.01745329251f;
-			float multY = 1;
-			Vector3 orbitPos = new Vector3(Mathf.Cos(h*degToRad)*chaseDistance*multY,camChaseHeight,Mathf.Sin(h*degToRad)*chaseDistance*multY);
+			Vector3 orbitPos = new Vector3(Mathf.Cos(h*Mathf.Deg2Rad)*chaseDistance,camChaseHeight,Mathf.Sin(h*Mathf.Deg2Rad)*chaseDistance);
 			Vector3 targetPos = lP + orbitPos;
 		
 		
@@ -214,7 +212,7 @@ public class CameraFollow2D : MonoBehaviour {
 	public static void setCamPos(){
 		// Also seeds the follow values so the smoothing starts with no gap.
 		if (self != null && self.oldMode){
-			self.gameObject.transform.position = new Vector3(startPos.x,startPos.y,startPos.z);
+			self.gameObject.transform.position = startPos;
 			self.gameObject.transform.localEulerAngles = startAngle;
 			targX = startPos.x;
 			targY = startPos.y;

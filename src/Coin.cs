@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Coin : MonoBehaviour {
 
-	Transform myChild;
+	Transform myTransform;
 	Vector3 startPos;
 	float tVal=0;
 	
@@ -10,8 +10,8 @@ public class Coin : MonoBehaviour {
 	
 	void Awake(){
 		// The resting local position is saved so the bob always oscillates around it.
-		startPos = new Vector3(transform.localPosition.x,transform.localPosition.y,transform.localPosition.z);
-		myChild = transform;
+		startPos = transform.localPosition;
+		myTransform = transform;
 	}
 	
 	// Update is called once per frame
@@ -22,7 +22,7 @@ public class Coin : MonoBehaviour {
 		// Bobs ±0.05 units with a period of about 2.1 s and spins at 120°/s.
 		bVal = Mathf.Sin(tVal*3)*0.05f;
 	
-		myChild.localPosition = startPos + new Vector3(0,bVal,0);
-		myChild.localEulerAngles = new Vector3(-90,tVal*120,0);
+		myTransform.localPosition = startPos + new Vector3(0,bVal,0);
+		myTransform.localEulerAngles = new Vector3(-90,tVal*120,0);
 	}
 }
