@@ -152,7 +152,7 @@ public class CameraFollow2D : MonoBehaviour {
 		
 		// Yaw is measured from the camera to the target, shifted by -90 to match Unity's heading.
 		float y = Mathf.Atan2(d.z, d.x) * Mathf.Rad2Deg*-1 - 90;
-		float p = Mathf.Atan2(d.y, d.magnitude) * 180 / Mathf.PI;
+		float p = Mathf.Atan2(d.y, d.magnitude) * Mathf.Rad2Deg;
 		
 		//wrap around
 		if (y - lerpYaw > 180){
@@ -184,12 +184,12 @@ public class CameraFollow2D : MonoBehaviour {
 				}
 			}
 			
-			Vector3 lP = camPosTarget.transform.position;
+			Vector3 followPos = camPosTarget.transform.position;
 			// Orbit angle follows the target's heading plus the drag offset, e.g. heading 0 and
 			// offset 0 give -90°, putting the camera at z = -chaseDistance.
 			float h = -camPosTarget.transform.eulerAngles.y-90+orbitOffset;
 			Vector3 orbitPos = new Vector3(Mathf.Cos(h*Mathf.Deg2Rad)*chaseDistance,camChaseHeight,Mathf.Sin(h*Mathf.Deg2Rad)*chaseDistance);
-			Vector3 targetPos = lP + orbitPos;
+			Vector3 targetPos = followPos + orbitPos;
 		
 		
 			// Moves 3.5 × deltaTime of the gap per frame, so the camera trails the bike.
